@@ -160,7 +160,7 @@ public class GameController : MonoBehaviour {
 
 		sizeOfPlayers = firstPlayer.size;
 
-		for(int i=1, max = colliders.Count; i<max; i++){
+		for(int i=1, count = colliders.Count; i<count; i++){
 			Player pl = colliders[i];
 			halfScale = pl.scale * 0.5f;
 			pos = pl.transform.position;

@@ -211,7 +211,7 @@ public class Parameters : MonoBehaviour
     }
 
     Rect cameraBounds = new Rect();
-    public int[] GetCameraGrops(bool big)
+    public int[] GetCameraGrops(bool big = false)
     {
         cameraBounds = OrthographicBounds(Camera.main);
 

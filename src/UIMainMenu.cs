@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class UIMainMenu : MonoBehaviour {
+	public void CloseUI(){
+		gameObject.SetActive (false);
+	}
+}
