@@ -184,7 +184,7 @@ public class PhotonController :  Photon.MonoBehaviour {
 		if (oldCameraGroup != currentCameraGroup) {
 			oldCameraGroup = currentCameraGroup;
 
-			for (int i = 1; i < groupCount; i++) {
+			for (int i = 1; i <= groupCount; i++) {
 				PhotonNetwork.SetReceivingEnabled (i, false);
 			}
 
