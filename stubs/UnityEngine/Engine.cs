@@ -64,6 +64,7 @@ namespace UnityEngine {
 			foreach (GameObject g in objects.ToArray ())
 				if (g.activeInHierarchy)
 					foreach (Component c in g.components.ToArray ())
+						// Start once, before the first Update; Update and LateUpdate only after it.
 						if (c is MonoBehaviour b && b.enabled && b.started == (message != "Start")) {
 							b.started = true;
 							Call (b, message);
