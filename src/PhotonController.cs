@@ -323,7 +323,7 @@ public class PhotonController :  Photon.MonoBehaviour {
 			if (PhotonNetwork.connected == true) {
 				PhotonNetwork.GetRoomList ();
 			} else {
-				PhotonNetwork.ConnectUsingSettings (Parameters.inst.roonHash);
+				PhotonNetwork.ConnectUsingSettings (Parameters.inst.version);
 			}
 
 			yield return new WaitForSeconds (5);

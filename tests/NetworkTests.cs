@@ -129,5 +129,6 @@ public class NetworkTests : SceneTest {
 		Assert.False (UIController.inst.mainMenu.isActiveAndEnabled);
 		Run (5);
 		Assert.NotNull (PhotonNetwork.room);
+		Assert.Equal (Parameters.inst.version, PhotonNetwork.gameVersion);
 	}
 }

@@ -15,6 +15,7 @@ public static class PhotonNetwork {
 	public static PeerState connectionStateDetailed { get; private set; }
 	public static bool connected { get { return connectionStateDetailed == PeerState.JoinedLobby || connectionStateDetailed == PeerState.Joined; } }
 	public static Room room { get; private set; }
+	public static string gameVersion { get; private set; }
 	public static PhotonPlayer player { get; private set; } = new PhotonPlayer ("");
 	public static PhotonPlayer[] playerList { get { return room == null ? new[] { player } : room.players.ToArray (); } }
 	public static bool isMasterClient { get { return room != null && room.players[0] == player; } }
@@ -49,6 +50,7 @@ public static class PhotonNetwork {
 	public static bool ConnectUsingSettings (string gameVersion) {
 		if (connectionStateDetailed != PeerState.PeerCreated && connectionStateDetailed != PeerState.Disconnected) return false;
 		connectionStateDetailed = PeerState.Connecting;
+		PhotonNetwork.gameVersion = gameVersion;
 		Later (() => {
 			connectionStateDetailed = PeerState.JoinedLobby;
 			Callback ("OnJoinedLobby");
