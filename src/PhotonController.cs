@@ -456,6 +456,13 @@ public class PhotonController :  Photon.MonoBehaviour {
 		Debug.Log("Disconnected from Photon.");
 
 		players.Clear ();
+		CancelInvoke ();
+
+		food.Clear ();
+		renderFood.Clear ();
+		foreach (Transform child in transform) {
+			Destroy (child.gameObject);
+		}
 
 		Ngui.inst.LoadPanel.Visible = true;
 		Ngui.inst.LoadPanel.LoadText = "Disconnect from server";

@@ -117,6 +117,9 @@ public class NetworkTests : SceneTest {
 	[Fact]
 	public void LosingFocusDisconnectsClearsTheGameAndReconnects(){
 		Player cell = Spawn ();
+		PhotonController.inst.photonView.RPC ("CreateFood", PhotonTargets.AllViaServer, new Vector2 (-3, -3));
+		Run (0.1f);
+		Assert.Single (Tagged ("Food"));
 		UIController.inst.mainMenu.gameObject.SetActive (true);
 		UIController.inst.OpenStartDialog ();
 		Engine.SendAll ("OnApplicationFocus", false);
@@ -130,5 +133,7 @@ public class NetworkTests : SceneTest {
 		Run (5);
 		Assert.NotNull (PhotonNetwork.room);
 		Assert.Equal (Parameters.inst.version, PhotonNetwork.gameVersion);
+		Assert.Empty (PhotonController.inst.food);
+		Assert.Empty (Tagged ("Food"));
 	}
 }

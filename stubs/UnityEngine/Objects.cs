@@ -112,6 +112,9 @@ namespace UnityEngine {
 		public void InvokeRepeating (string methodName, float time, float repeatRate) {
 			Engine.routines.Add (new Engine.Routine { owner = this, method = methodName, wake = Time.time + time, repeat = repeatRate });
 		}
+
+		/// <summary>Cancels every invoke of this behaviour; its coroutines go on.</summary>
+		public void CancelInvoke () { Engine.routines.RemoveAll (r => r.owner == this && r.method != null); }
 	}
 
 	/// <summary>World position is the parent's position plus the local one; a parent's rotation and scale are left out.</summary>
