@@ -131,8 +131,8 @@ public class PhotonController :  Photon.MonoBehaviour {
 	void CreateFood(Vector2 pos){
 		int group = Parameters.inst.GetGroup (pos);
 
-		pos.x = (int)(pos.x * 1000);
-		pos.y = (int)(pos.y * 1000);
+		pos.x = Mathf.Round (pos.x * 1000);
+		pos.y = Mathf.Round (pos.y * 1000);
 
 		if (!food.ContainsKey ((int)pos.x)) {
 			food.Add ((int)pos.x, (int)pos.y);

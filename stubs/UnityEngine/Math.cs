@@ -81,6 +81,7 @@ namespace UnityEngine {
 		public static float Clamp (float value, float min, float max) { return value < min ? min : value > max ? max : value; }
 		public static float Lerp (float a, float b, float t) { return a + (b - a) * Clamp (t, 0, 1); }
 		public static float Floor (float f) { return (float)Math.Floor (f); }
+		public static float Round (float f) { return (float)Math.Round (f); }
 		public static bool Approximately (float a, float b) { return Math.Abs (a - b) < 1e-6f; }
 	}
 
