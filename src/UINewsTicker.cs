@@ -64,17 +64,17 @@ public class UINewsTicker : MonoBehaviour {
 	}
  
 	void BroadcastMessage () {
-		// Wraps to the first message after the last. tickerData must hold at least one message, or
-		// the index read throws.
+		// Wraps to the first message after the last when loopMessages is set, else the cycle ends there.
+		// tickerData must hold at least one message, or the index read throws.
 		if (currentMessage < (tickerData.Count - 1)) {
 			currentMessage = currentMessage + 1;
-		}else{ currentMessage = 0; }
+		}else if(loopMessages){ currentMessage = 0; }else{ return; }
 		SyncLabelWidth();
 		tickerLabel.text = (string)tickerData[currentMessage];
 		TweenPosition tw = TweenPosition.Begin(tickerLabel.gameObject, 0.5f, posPause);
 			tw.method = UITweener.Method.EaseOut;
-			// This delay adds to the waitTime already spent in Update.
-			tw.delay = waitTime;
+			// Update has already waited waitTime, and the reused tween may still hold pauseTime.
+			tw.delay = 0f;
 			tw.eventReceiver = this.gameObject;
 			// One-shot, so the handler is dropped after it fires and does not stack on later
 			// cycles.

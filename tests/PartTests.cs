@@ -38,13 +38,14 @@ public class PartTests : SceneTest {
 		ticker.StartBroadcast ();
 		Run (1.1f);
 		Assert.Equal ("a", ticker.tickerLabel.text);
-		Assert.Equal (1270, label.localPosition.x);
-		Run (1.5f);
+		Assert.InRange (label.localPosition.x, 1, 1269);
+		Run (0.5f);
 		Assert.Equal (0, label.localPosition.x);
-		Run (2.3f);
+		Run (2.1f);
 		Assert.InRange (label.localPosition.x, -1269, -1);
-		Run (1.6f);
+		Run (1.4f);
 		Assert.Equal ("b", ticker.tickerLabel.text);
+		Run (3.4f);
 		ticker.StopBroadcast ();
 		Run (5);
 		Assert.Equal (0, ticker.tickerLabel.alpha);
