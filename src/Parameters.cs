@@ -154,7 +154,7 @@ public class Parameters : MonoBehaviour
     /// </summary>
     public static Rect OrthographicBounds(Camera camera)
     {
-        float screenAspect = (float)Screen.width / (float)Screen.height;
+        float screenAspect = (float)Screen.width / Screen.height;
         float cameraHeight = camera.orthographicSize *2;
         // Example: orthographicSize 5 at 16:9 gives 17.8 by 10.
         return new Rect() { size = new Vector2(cameraHeight * screenAspect, cameraHeight) , center = camera.transform.position};
@@ -236,10 +236,10 @@ public class Parameters : MonoBehaviour
                 Debug.DrawLine(pos0 + new Vector2(j * sizeCell.x, 0), pos0 + new Vector2(j * sizeCell.x, sizeBoard * 2), Color.green);
             }
         }
-        Debug.DrawLine(new Vector2(-1, +1) * (float)sizeBoard, new Vector2(+1, +1) * (float)sizeBoard, Color.red);
-        Debug.DrawLine(new Vector2(+1, +1) * (float)sizeBoard, new Vector2(+1, -1) * (float)sizeBoard, Color.red);
-        Debug.DrawLine(new Vector2(+1, -1) * (float)sizeBoard, new Vector2(-1, -1) * (float)sizeBoard, Color.red);
-        Debug.DrawLine(new Vector2(-1, -1) * (float)sizeBoard, new Vector2(-1, +1) * (float)sizeBoard, Color.red);
+        Debug.DrawLine(new Vector2(-1, +1) * sizeBoard, new Vector2(+1, +1) * sizeBoard, Color.red);
+        Debug.DrawLine(new Vector2(+1, +1) * sizeBoard, new Vector2(+1, -1) * sizeBoard, Color.red);
+        Debug.DrawLine(new Vector2(+1, -1) * sizeBoard, new Vector2(-1, -1) * sizeBoard, Color.red);
+        Debug.DrawLine(new Vector2(-1, -1) * sizeBoard, new Vector2(-1, +1) * sizeBoard, Color.red);
         DrawRect(cameraBounds);
         DrawRect(Parameters.tempRect);
         

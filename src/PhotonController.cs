@@ -421,7 +421,7 @@ public class PhotonController :  Photon.MonoBehaviour {
 
 				int test;
 				if (!food.TryGetValue ((int)(pos.x * 1000), out test)) {
-					CreateFood ((Vector2)pos);
+					CreateFood (pos);
 				}
 			}
 		}
