@@ -85,8 +85,7 @@ class ColorHSV
      }
      public static Color GetRandomColor(float h, float s, float v)
      {
-          ColorHSV chsv = new ColorHSV(h, s, v);
-          return chsv.ToColor();
+          return new ColorHSV(h, s, v).ToColor();
      }
 
 }

@@ -158,7 +158,7 @@ public class PhotonController :  Photon.MonoBehaviour {
 		Collider2D[] cs = Physics2D.OverlapCircleAll(new Vector2(posX, posY), 0.1f);
 
 		foreach (Collider2D c in cs) {
-			if (c.GetComponent<Collider2D> ().tag == "Food") {
+			if (c.tag == "Food") {
 				Transform[] childs = c.GetComponentsInChildren<Transform> ();
 
 				for(int i=0; i<childs.Length; i++){
@@ -282,8 +282,7 @@ public class PhotonController :  Photon.MonoBehaviour {
 
 	public GameObject SpawnVirus(Vector3 pos){
 		if (PhotonNetwork.isMasterClient) {
-			GameObject go = PhotonNetwork.InstantiateSceneObject ("VirusPrefab", pos, Quaternion.identity, 0, null);
-			return go;
+			return PhotonNetwork.InstantiateSceneObject ("VirusPrefab", pos, Quaternion.identity, 0, null);
 		}
 
 		return null;
@@ -303,8 +302,7 @@ public class PhotonController :  Photon.MonoBehaviour {
 	}
 
 	public GameObject CreatePartOfPlayer(Vector3 pos){
-		GameObject go = PhotonNetwork.Instantiate ("PlayerPart", pos, Quaternion.identity, 0);
-		return go;
+		return PhotonNetwork.Instantiate ("PlayerPart", pos, Quaternion.identity, 0);
 	}
 
 	public GameObject CreatePlayer(Vector3 pos){
