@@ -14,7 +14,7 @@ public class UINewsTicker : MonoBehaviour {
  
 	private Vector3 posStart;
 	private Vector3 posEnd = new Vector3(-1270, 0, 0);
-	private Vector3 posPause = new Vector3(0, 0, 0);
+	private Vector3 posPause = Vector3.zero;
  
 	public float timer;
  

@@ -20,7 +20,7 @@ public class UIStatsBox : MonoBehaviour {
 			generatedStats[i].layer = 8;
 			// Scale and position are reset after parenting, since reparenting keeps the world
 			// transform.
-			generatedStats[i].transform.localScale = new Vector3(1, 1, 1);
+			generatedStats[i].transform.localScale = Vector3.one;
 			generatedStats[i].transform.localPosition = Vector3.zero;
 			// Every list element must be a GenericStat; anything else casts to null.
 			GenericStat temp = _stats[i] as GenericStat;
