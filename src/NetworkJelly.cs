@@ -50,9 +50,9 @@ public class NetworkJelly : Photon.MonoBehaviour {
 
 		if (photonView.isMine && !isVirus) {
 
-			float halfScale = player.scale;
+			float scale = player.scale;
 
-			Rect rect = new Rect (0, 0, halfScale, halfScale);
+			Rect rect = new Rect (0, 0, scale, scale);
 			rect.center = transform.position;
 
 			int[] newGroups = Parameters.inst.GetGroups (rect);

@@ -93,17 +93,17 @@ public class PhotonController :  Photon.MonoBehaviour {
 		while (true) {
 			yield return null;
 
-			Vector2[] renderLength = renderFood.ToArray ();
+			Vector2[] toRender = renderFood.ToArray ();
 
-			if (renderLength.Length > 10) {
+			if (toRender.Length > 10) {
 				for(int i=0; i<10; i++){
-					Vector2 rend = renderLength [i];
+					Vector2 rend = toRender [i];
 					renderFood.Remove (rend);
 					CreateFoodGO ( rend, (int)rend.x);
 				}
-			}else if(renderLength.Length > 0) {
-				for (int i = 0; i < renderLength.Length; i++) {
-					Vector2 rend = renderLength [i];
+			}else if(toRender.Length > 0) {
+				for (int i = 0; i < toRender.Length; i++) {
+					Vector2 rend = toRender [i];
 					renderFood.Remove (rend);
 					CreateFoodGO ( rend, (int)rend.x);
 				}
@@ -235,29 +235,29 @@ public class PhotonController :  Photon.MonoBehaviour {
 		Debug.Log("OnPhotonPlayerConnected: " + player);
 
 		int length = food.Count*2;
-		float[] fD = new float[length];
+		float[] foodData = new float[length];
 
 		int counter = 0;
 
 		foreach(var foodI in food){
 			Vector3 pos = new Vector2(foodI.Key, foodI.Value);
-			fD.SetValue (pos.x/1000, counter);
-			fD.SetValue (pos.y/1000, counter + 1);
+			foodData.SetValue (pos.x/1000, counter);
+			foodData.SetValue (pos.y/1000, counter + 1);
 			counter += 2;
 		}
 
-		photonView.RPC ("CreateInitFood", player, fD);
+		photonView.RPC ("CreateInitFood", player, foodData);
 	}
 
 
 	[RPC]
-	void CreateInitFood(float[] ht){
-		if (ht == null) {
+	void CreateInitFood(float[] foodData){
+		if (foodData == null) {
 			return;
 		}
 
-		for (int i = 0; i + 1 < ht.Length; i++) {
-			Vector2 pos = new Vector2 (ht [i], ht [i+1]);
+		for (int i = 0; i + 1 < foodData.Length; i++) {
+			Vector2 pos = new Vector2 (foodData [i], foodData [i+1]);
 			i++;
 			CreateFood (pos);
 		}
